@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class LevelLoader : MonoBehaviour {
+    public Transform[] levelsArray;
+    public Vector3[] PlayerPOs;
+	// Use this for initialization
+	void Awake () {
+		Object.Instantiate(levelsArray[Constant.Selected_Level-1],new Vector3(0,0,0),Quaternion.identity);
+	}
+	
+	void Start () {
+	}
+}

@@ -273,6 +273,7 @@ public class GamePlayHud : MonoBehaviour {
 
 		LevelComplete.SetActive(true);
 		ShowCoins();
+		ShowLevelUp();
 		if(Constant.IsMode1){
 			Constant.IsMode1=false;
 			if(Constant.currentLevel==SelectedLevel){

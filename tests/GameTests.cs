@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -36,6 +37,11 @@ public class GameTests : IDisposable {
 		return Host.Find(name).GetComponent<T>();
 	}
 
+	// The three modes' unlocked levels and the coins, as saved.
+	static IEnumerable<int> Progress() {
+		return new[] { Constant.level, Constant.E2level, Constant.E3level, Constant.PlayerCoins }.Select(PlayerPrefs.GetInt);
+	}
+
 	static bool Active(string name) {
 		return Host.Find(name);
 	}
@@ -62,8 +68,10 @@ public class GameTests : IDisposable {
 		hud.CloseObjectiveDialog();
 		Hit("Enemy1", "Enemy2");
 		Engine.Run(12);
-		if (level < 11 || level > 15) {
+		if (level > 15) {
 			hud.CloseObjectiveDialog();
+		}
+		if (level < 11 || level > 15) {
 			Hit("Enemy3", "Enemy4");
 		}
 		Engine.Run(10);
@@ -78,7 +86,7 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void BootUnlocksFirstLevelsKeepsProgressAndClearWipesIt() {
 		Assert.Equal(Constant.HomeScreen, Application.loadedLevelName);
-		Assert.Equal(new[] { 1, 1, 1, 1000 }, new[] { Constant.level, Constant.E2level, Constant.E3level, Constant.PlayerCoins }.Select(PlayerPrefs.GetInt));
+		Assert.Equal(new[] { 1, 1, 1, 1000 }, Progress());
 		PlayerPrefs.SetInt(Constant.level, 4);
 		PlayerPrefs.SetInt(Constant.PlayerCoins, 20);
 		Boot(false);
@@ -218,11 +226,11 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void MediumAndHighLevelsUnlockTheirOwnModeAndPayTheirBand() {
 		Win(6);
-		Assert.Equal(new[] { 1, 2, 1, 2000 }, new[] { Constant.level, Constant.E2level, Constant.E3level, Constant.PlayerCoins }.Select(PlayerPrefs.GetInt));
+		Assert.Equal(new[] { 1, 2, 1, 2000 }, Progress());
 		hud.OnHomePressed();
 		Engine.Run(2);
 		Win(16);
-		Assert.Equal(new[] { 1, 2, 2, 4000 }, new[] { Constant.level, Constant.E2level, Constant.E3level, Constant.PlayerCoins }.Select(PlayerPrefs.GetInt));
+		Assert.Equal(new[] { 1, 2, 2, 4000 }, Progress());
 	}
 
 	[Fact]

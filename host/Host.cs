@@ -184,12 +184,11 @@ public static class Host {
 		whirlpool.WhirlPoolWayPoints = Add("WhirlPoolWayPoints", active: false);
 		GameObject arrow = Add("Arrow", active: false);
 
-		// Levels 11-15 have one wave: the code brings no second-wave cars there.
 		LevelLoader loader = Add("LevelLoader").AddComponent<LevelLoader>();
 		loader.levelsArray = new Transform[20];
 		for (int i = 1; i <= 20; i++) {
 			LevelBaseTask task = Add("LevelPrefab" + i, active: false).AddComponent<LevelBaseTask>();
-			task.EnemyWaves = i >= 11 && i <= 15 ? 1 : 2;
+			task.EnemyWaves = 2;
 			task.WaveTask = new[] { 2, 2 };
 			task.GarageCamera = garage;
 			task.GarageCameraAnimation = garageAnimation;

@@ -48,6 +48,7 @@ public class Constant {
 	public const string ObjectiveLvl15 = "Clear the arena of enemy cars to reach the whirlpool levels.";
 	public const string ObjectiveLvl16 = "Wreck the first wave, then follow the arrows to the whirlpool.";
 	public const string ObjectiveLvl17 = "Clear the arena, then fight the second wave in the whirlpool.";
+	public const string ObjectiveLvl18 = "Wreck the first wave, then the second in the whirlpool.";
 	public const string ObjectiveLvl19 = "Two waves: the arena, then the whirlpool. Wreck them all.";
 	public const string ObjectiveLvl20 = "The final fight: clear the arena and the whirlpool.";
 

@@ -152,7 +152,7 @@ public class GamePlayHud : MonoBehaviour {
 		else if(Constant.Selected_Level==18){
 			RenderSettings.skybox=DaySkyBox;
 			Objectivedialog.SetActive(true);
-			Objective.text=Constant.ObjectiveLvl11;
+			Objective.text=Constant.ObjectiveLvl18;
 		}
 		else if(Constant.Selected_Level==19){
 			RenderSettings.skybox=DaySkyBox;
@@ -196,7 +196,7 @@ public class GamePlayHud : MonoBehaviour {
 		localscore=localscore+score;
 		CUrrentScore.text=localscore.ToString();
 		if (localscore>PlayerPrefs.GetInt(Constant.HighScore)){
-			PlayerPrefs.SetInt(Constant.HighScore,PlayerPrefs.GetInt(Constant.HighScore)+score);
+			PlayerPrefs.SetInt(Constant.HighScore,localscore);
 			HighScore.text=PlayerPrefs.GetInt(Constant.HighScore).ToString();
 		
 		}

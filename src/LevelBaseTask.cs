@@ -76,10 +76,9 @@ public class LevelBaseTask : MonoBehaviour {
 		CarAnimation[index-1].SetActive(false);
 		
 		GarageCameraAnimation.Stop();
-		if(Constant.Selected_Level<=10){
-			for(int i=0;i<carsWave2.Length;i++){
-				carsWave2[i].SetActive(true);
-			}
+		GameObject[] cars=index==1?carsWave2:carsWave3;
+		for(int i=0;i<cars.Length;i++){
+			cars[i].SetActive(true);
 		}
 	}
 	void ShowWhirlpoolArena() {

@@ -30,6 +30,7 @@ public class LevelButtonController : MonoBehaviour {
 
 	public void OnPlayPressed() {
 		GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundManager>().PlaySound(0);
+		Constant.IsMode1=Constant.IsMode2=Constant.IsMode3=false;
 		if(IsSmallLevel){
 			Constant.Selected_Level=level;
 			Constant.IsMode1=true;

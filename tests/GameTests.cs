@@ -71,9 +71,7 @@ public class GameTests : IDisposable {
 		if (level > 15) {
 			hud.CloseObjectiveDialog();
 		}
-		if (level < 11 || level > 15) {
-			Hit("Enemy3", "Enemy4");
-		}
+		Hit("Enemy3", "Enemy4");
 		Engine.Run(10);
 		Assert.True(hud.LevelComplete.activeSelf);
 	}
@@ -118,6 +116,10 @@ public class GameTests : IDisposable {
 		hud.CloseObjectiveDialog();
 		Assert.False(hud.Objectivedialog.activeSelf);
 		Assert.EndsWith("sound Popup\nsound Click\n", output.ToString());
+		hud.OnHomePressed();
+		Engine.Run(2);
+		Play(18);
+		Assert.Equal(Constant.ObjectiveLvl18, hud.Objective.text);
 	}
 
 	[Fact]
@@ -171,9 +173,15 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void ClearedWaveBringsTheGarageThenTheSecondWaveAndTheLastEndsTheLevel() {
-		Play(1);
-		Assert.True(Active("Arrow"));
+	public void ClearedWaveBringsTheGarageThenTheNextWaveAndTheLastEndsTheLevel() {
+		Play(11);
+		LevelBaseTask task = Get<LevelBaseTask>("LevelPrefab11(Clone)");
+		GameObject wave3 = new GameObject("Enemy5");
+		wave3.SetActive(false);
+		task.EnemyWaves = 3;
+		task.WaveTask = new[] { 2, 2, 1 };
+		task.CarAnimation = new[] { task.CarAnimation[0], task.CarAnimation[0] };
+		task.carsWave3 = new[] { wave3 };
 		hud.CloseObjectiveDialog();
 		Hit("Enemy1", "Enemy2");
 		Engine.Run(4.5f);
@@ -182,6 +190,9 @@ public class GameTests : IDisposable {
 		Engine.Run(7);
 		Assert.True(Active("Canvas") && Active("MainCamera") && Active("Enemy3") && Active("Enemy4") && !Active("GarageCamera"));
 		Hit("Enemy3", "Enemy4");
+		Engine.Run(11.5f);
+		Assert.True(Active("Enemy5") && !hud.LevelComplete.activeSelf);
+		Constant.EnemyTaskLevelBase = 0;
 		Engine.Run(3.5f);
 		Assert.True(hud.LevelComplete.activeSelf);
 	}
@@ -203,6 +214,7 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void LevelCompleteCountsAndSavesCoinsAndUnlocksTheNextLevel() {
 		Win(1);
+		Assert.True(Active("Arrow"));
 		Assert.Contains("ad 2\nsound Popup\nsound LevelComplete\n", output.ToString());
 		Assert.Equal("500", hud.LevelBaseCoins.text);
 		Assert.Equal(1500, PlayerPrefs.GetInt(Constant.PlayerCoins));
@@ -225,6 +237,10 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void MediumAndHighLevelsUnlockTheirOwnModeAndPayTheirBand() {
+		// A small level left unfinished does not take the medium level's unlock.
+		Play(1);
+		hud.OnHomePressed();
+		Engine.Run(2);
 		Win(6);
 		Assert.Equal(new[] { 1, 2, 1, 2000 }, Progress());
 		hud.OnHomePressed();
@@ -260,15 +276,16 @@ public class GameTests : IDisposable {
 
 	[Fact]
 	public void ScoreLevelCountsWrecksAndKeepsTheHighScore() {
-		PlayerPrefs.SetInt(Constant.HighScore, 1);
+		PlayerPrefs.SetInt(Constant.HighScore, 2);
 		Play(13);
 		Assert.True(hud.HighestScore.activeSelf && hud.CurrentScore.activeSelf);
-		Assert.Equal("1", hud.HighScore.text);
+		Assert.Equal("2", hud.HighScore.text);
 		Hit("Enemy1");
-		Assert.Equal(new[] { "1", "1" }, new[] { hud.CUrrentScore.text, hud.HighScore.text });
-		Hit("Enemy2");
-		Assert.Equal(new[] { "2", "2" }, new[] { hud.CUrrentScore.text, hud.HighScore.text });
-		Assert.Equal(2, PlayerPrefs.GetInt(Constant.HighScore));
+		Assert.Equal(new[] { "1", "2" }, new[] { hud.CUrrentScore.text, hud.HighScore.text });
+		// Past the record by less than the points added: the score itself is saved.
+		hud.UpdateScore(3);
+		Assert.Equal(new[] { "4", "4" }, new[] { hud.CUrrentScore.text, hud.HighScore.text });
+		Assert.Equal(4, PlayerPrefs.GetInt(Constant.HighScore));
 	}
 
 	[Fact]

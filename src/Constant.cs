@@ -5,11 +5,11 @@ public class Constant {
 	public static int currentLevel;
 	public static int E2currentLevel;
 	public static int E3currentLevel;
-	public static int NumberOfLeveUnlock;
+	public static int NumberOfLevelUnlock;
 	public static int EnemyTaskLevelBase;
 	public static int Playerlevel;
 	public static float CurrentXP;
-	public static float PayerCurrentXP;
+	public static float PlayerCurrentXP;
 	public static float MaxXp;
 	public static bool IsMode1;
 	public static bool IsMode2;

@@ -216,13 +216,13 @@ public class GamePlayHud : MonoBehaviour {
 			}
 		}
 	}
-	public void UpdateHeealth(float health){
+	public void UpdateHealth(float health){
 		HealthBar.gameObject.GetComponent<Image>().fillAmount=health;
 	}
 
 	void ShowLevelUp(){
 		Constant.CurrentXP=PlayerPrefs.GetFloat(Constant.XP);
-		PlayerPrefs.SetFloat(Constant.XP,Constant.PayerCurrentXP+Constant.CurrentXP);
+		PlayerPrefs.SetFloat(Constant.XP,Constant.PlayerCurrentXP+Constant.CurrentXP);
 		Constant.CurrentXP=PlayerPrefs.GetFloat(Constant.XP);
 		Constant.MaxXp=PlayerPrefs.GetFloat(Constant.MaxXP);
 		Constant.Playerlevel=PlayerPrefs.GetInt(Constant.PlayerLevel);
@@ -230,7 +230,7 @@ public class GamePlayHud : MonoBehaviour {
 			LevelupDialog.SetActive(true);
 			PlayerLevel.text=Constant.Playerlevel.ToString();
 			Constant.CurrentXP=0;
-			Constant.PayerCurrentXP=0;
+			Constant.PlayerCurrentXP=0;
 			Constant.MaxXp=Constant.MaxXp+150;
 			Constant.Playerlevel=Constant.Playerlevel+1;
 			PlayerLevel.text=Constant.Playerlevel.ToString();
@@ -239,7 +239,7 @@ public class GamePlayHud : MonoBehaviour {
 			PlayerPrefs.SetInt(Constant.PlayerLevel,Constant.Playerlevel);
 		}
 		else{
-			Constant.PayerCurrentXP=0;
+			Constant.PlayerCurrentXP=0;
 		    LevelupDialog.SetActive(false);
 
 			PlayerPrefs.SetFloat(Constant.MaxXP,Constant.MaxXp);
@@ -365,7 +365,7 @@ public class GamePlayHud : MonoBehaviour {
 		SoundManager.GetComponent<SoundManager>().PlaySound(38);
 		SoundManager.GetComponent<SoundManager>().PlaySound(11);
 		SoundManager.GetComponent<SoundManager>().PlaySound(0);
-		Constant.PayerCurrentXP = 0;
+		Constant.PlayerCurrentXP = 0;
 		Time.timeScale=1f;
 		PauseDialog.SetActive(false);
 		Constant.CurrentScene = Constant.GameplayScreen;
@@ -375,7 +375,7 @@ public class GamePlayHud : MonoBehaviour {
 		SoundManager.GetComponent<SoundManager>().PlaySound(11);
 		SoundManager.GetComponent<SoundManager>().PlaySound(38);
 		SoundManager.GetComponent<SoundManager>().PlaySound(0);
-		Constant.PayerCurrentXP = 0;
+		Constant.PlayerCurrentXP = 0;
 		Time.timeScale=1f;
 		PauseDialog.SetActive(false);
 		Constant.CurrentScene = Constant.HomeScreen;
@@ -387,7 +387,7 @@ public class GamePlayHud : MonoBehaviour {
 		SoundManager.GetComponent<SoundManager>().PlaySound(38);
 		SoundManager.GetComponent<SoundManager>().PlaySound(0);
 		Constant.Isnext=true;
-		Constant.PayerCurrentXP=0;
+		Constant.PlayerCurrentXP=0;
 		Constant.CurrentScene = Constant.HomeScreen;
 			Application.LoadLevel(Constant.LoadingScreen);
 	}

@@ -21,7 +21,7 @@ public class GameState : MonoBehaviour {
 			Constant.currentLevel = PlayerPrefs.GetInt(Constant.level);
 			PlayerPrefs.SetInt (Constant.PlayerCoins, 1000);
 		}
-		Constant.NumberOfLeveUnlock = PlayerPrefs.GetInt(Constant.level) % 5;
+		Constant.NumberOfLevelUnlock = PlayerPrefs.GetInt(Constant.level) % 5;
 	}
     void Start () {
 		StartCoroutine(LoadMenuScene());

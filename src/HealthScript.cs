@@ -51,7 +51,7 @@ public class HealthScript : MonoBehaviour {
 		
 		if (this.gameObject.tag == "Player"){
 			if(Application.loadedLevelName==Constant.GameplayScreen){
-				Menu.UpdateHeealth(currentHealth/startingHealth);
+				Menu.UpdateHealth(currentHealth/startingHealth);
 			}
 
 			if (currentHealth<0 ){
@@ -96,7 +96,7 @@ public class HealthScript : MonoBehaviour {
 	}
 	public void reSpawnPlayerCar(){
 		currentHealth = startingHealth / 2 ;
-		Menu.UpdateHeealth(currentHealth/startingHealth);
+		Menu.UpdateHealth(currentHealth/startingHealth);
 		NotDestroyedObjects.SetActive(true);
 		destroyedObjects.SetActive(false);
 		SmokeParticle.SetActive(false);
@@ -109,6 +109,6 @@ public class HealthScript : MonoBehaviour {
 		if(currentHealth>startingHealth) {
 			currentHealth = startingHealth;
 		}
-		Menu.UpdateHeealth(currentHealth/startingHealth);
+		Menu.UpdateHealth(currentHealth/startingHealth);
 	}
 }

@@ -254,7 +254,7 @@ public class GameTests : IDisposable {
 		PlayerPrefs.SetFloat(Constant.XP, 100);
 		PlayerPrefs.SetFloat(Constant.MaxXP, 150);
 		PlayerPrefs.SetInt(Constant.PlayerLevel, 3);
-		Constant.PayerCurrentXP = 60;
+		Constant.PlayerCurrentXP = 60;
 		Win(1);
 		Assert.True(hud.LevelupDialog.activeSelf);
 		Assert.Equal("4", hud.PlayerLevel.text);
@@ -268,7 +268,7 @@ public class GameTests : IDisposable {
 	public void XpBelowTheMaximumIsSavedWithoutALevelUp() {
 		PlayerPrefs.SetFloat(Constant.XP, 100);
 		PlayerPrefs.SetFloat(Constant.MaxXP, 150);
-		Constant.PayerCurrentXP = 40;
+		Constant.PlayerCurrentXP = 40;
 		Win(1);
 		Assert.False(hud.LevelupDialog.activeSelf);
 		Assert.Equal(140f, PlayerPrefs.GetFloat(Constant.XP));

@@ -187,7 +187,7 @@ public class GamePlayHud : MonoBehaviour {
 			HighestScore.SetActive(true);
 			CurrentScore.SetActive(true);
 			HighScore.text=PlayerPrefs.GetInt(Constant.HighScore).ToString();
-			CUrrentScore.text=0.ToString();
+			CUrrentScore.text="0";
 		}
 	}
 
@@ -217,7 +217,7 @@ public class GamePlayHud : MonoBehaviour {
 		}
 	}
 	public void UpdateHealth(float health){
-		HealthBar.gameObject.GetComponent<Image>().fillAmount=health;
+		HealthBar.GetComponent<Image>().fillAmount=health;
 	}
 
 	void ShowLevelUp(){
@@ -334,15 +334,14 @@ public class GamePlayHud : MonoBehaviour {
 		pTxt.text = " ";
 		yield return new WaitForSeconds(.1f);
 		pTxt.text = string.Empty;
-		int z;
-		z=1;
+		int z=1;
 		while (z<=pMaxLimit) {
 			yield return new WaitForSeconds(0.01f);
-			pTxt.text = z + string.Empty;
+			pTxt.text = z.ToString();
 			z=z+10;
 		}
 		if(z>=pMaxLimit){
-			pTxt.text = pMaxLimit + string.Empty;
+			pTxt.text = pMaxLimit.ToString();
 		}
 		
 	}

@@ -18,7 +18,7 @@ public class HealthScript : MonoBehaviour {
 	void Start () {
 		currentHealth = startingHealth;
 		if(Application.loadedLevelName==Constant.GameplayScreen){
-			Menu = FindObjectOfType<GamePlayHud>().GetComponent<GamePlayHud>();
+			Menu = FindObjectOfType<GamePlayHud>();
 		}
 	}
 	
@@ -105,7 +105,7 @@ public class HealthScript : MonoBehaviour {
 	}
 
 	public void UpdateHealth() {
-		currentHealth = currentHealth + ((currentHealth * .3f));
+		currentHealth = currentHealth + currentHealth * .3f;
 		if(currentHealth>startingHealth) {
 			currentHealth = startingHealth;
 		}

@@ -72,7 +72,6 @@ namespace UnityEngine {
 			Engine.Objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool CompareTag(string tag) {

@@ -30,7 +30,7 @@ public class GameState : MonoBehaviour {
 
 	IEnumerator LoadMenuScene() {
 		yield return new WaitForSeconds(0.1f);
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel(Constant.HomeScreen);
 	}
 	// Update is called once per frame
 	void Update () {

@@ -5,7 +5,7 @@ public class LevelLoader : MonoBehaviour {
     public Vector3[] PlayerPOs;
 	// Use this for initialization
 	void Awake () {
-		Object.Instantiate(levelsArray[Constant.Selected_Level-1],new Vector3(0,0,0),Quaternion.identity);
+		Object.Instantiate(levelsArray[Constant.Selected_Level-1],Vector3.zero,Quaternion.identity);
 	}
 	
 	void Start () {

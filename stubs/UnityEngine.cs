@@ -162,6 +162,7 @@ namespace UnityEngine {
 	}
 
 	public struct Vector3 {
+		public static Vector3 zero;
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) {
